@@ -72,7 +72,7 @@ public class AudioManager : BaseObject
 		{
 			BackgroundMusicAudioSource.Play();
 		}
-		else
+		else if(play == false)
 		{
 			BackgroundMusicAudioSource.Stop();
 		}

@@ -12,6 +12,7 @@ public class BackgroundCloudController : MonoBehaviour
 	public GameObject imageCloud8;
 	public GameObject imageCloud9;
 	public GameObject imageCloud10;
+	public float CloudSpeed = 1;
 	
 	private GameObject _currentCloud;
 	public GameObject CurrentCloud
@@ -50,6 +51,9 @@ public class BackgroundCloudController : MonoBehaviour
 	/// </summary>
 	private void UpdateClouds()
 	{
+		MoveCloud(CurrentCloud);
+		MoveCloud(CurrentCloud2);
+
 		// Remove any clouds that are off screen
 		if(DestroyCloudIfNeeded(CurrentCloud))
 		{
@@ -74,6 +78,19 @@ public class BackgroundCloudController : MonoBehaviour
 				}
 			}
 		}
+	}
+	
+	/// <summary>
+	/// Drifts the cloud left by CloudSpeed units a second.
+	/// </summary>
+	private void MoveCloud(GameObject cloud)
+	{
+		if(cloud == null)
+			return;
+		
+		Vector3 position = cloud.transform.position;
+		position.x -= CloudSpeed * Time.deltaTime;
+		cloud.transform.position = position;
 	}
 	
 	private bool DestroyCloudIfNeeded(GameObject cloud)

@@ -577,7 +577,7 @@ public class LevelGUIController : BaseObject {
 		textClassicMode.gameObject.SetActive(false);
 		textChallengeMode.gameObject.SetActive(false);
 
-		if (mode == PlayModes.ClassicMode)
+		if (mode == PlayModes.Classic)
 			textClassicMode.gameObject.SetActive(true);
 		else if (mode == PlayModes.Challenge)
 			textChallengeMode.gameObject.SetActive(true);

@@ -7,10 +7,7 @@ using Assets.Scripts;
 using Assets.Scripts.Social;
 using UnityEngine;
 using Assets.Scripts.Save;
-using Assets.Scripts.IAP;
 using UnityEngine.Advertisements;
-using Assets.Scripts.DragAndDrop;
-using Assets.Scripts.Skins;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using GameSparks.Core;
@@ -161,6 +158,10 @@ public class MenuLevelController : BaseObject
             default:
                 break;
         }
+
+        HasPlayerRated = true;
+        PlayerPrefs.Save();
+        UpdateRateMePanel();
     }
 
     public void Update()

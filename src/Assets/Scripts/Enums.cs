@@ -40,6 +40,19 @@ namespace Assets.Scripts
         /// </summary>
         Max = AreaExplode,
     }
+
+    /// <summary>
+    /// The order of the ';'-separated fields of a saved game.
+    /// </summary>
+    public enum SaveArrayPosition
+    {
+        CurrentLevel,
+        PlayMode,
+        Points,
+        GridX,
+        GridY,
+        BubbleTypes,
+    }
 }
 
 public enum MarketPlaces

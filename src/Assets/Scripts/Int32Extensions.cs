@@ -13,7 +13,7 @@ namespace Assets.Scripts
         /// <param name="s">Integer string value</param>
         /// <param name="defaultValue">Value returned when parsing fails</param>
         /// <returns>The integer value parsed or the default value.</returns>
-        public static int ParseWithDefault(string s, int defaultValue = 0)
+        public static int ParseWithDefault(this string s, int defaultValue = 0)
         {
             int output = 0;
             // TryParse fails on null, empty, non-numeric or out-of-range input, and output is then

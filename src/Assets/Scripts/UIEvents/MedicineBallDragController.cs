@@ -3,7 +3,6 @@ using UnityEngine.EventSystems;
 using Assets.Scripts;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Skins;
 
 namespace Assets.Scripts.UIEvents
 {
