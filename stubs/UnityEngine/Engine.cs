@@ -121,6 +121,11 @@ namespace UnityEngine
             return (T)Add(new T());
         }
 
+        public Component AddComponent(Type componentType)
+        {
+            return Add((Component)Activator.CreateInstance(componentType));
+        }
+
         public T GetComponent<T>()
         {
             return _components.OfType<T>().FirstOrDefault();
@@ -296,6 +301,8 @@ namespace UnityEngine
                 string sceneName = LevelToLoad;
                 LevelToLoad = null;
                 Load(sceneName);
+                // The new scene's first frame.
+                Frame(deltaTime);
             }
         }
 
