@@ -11,7 +11,32 @@ namespace UnityEngine
 {
     public class Object
     {
+        internal bool destroyed;
         public string name;
+
+        /// <summary>
+        /// As in Unity, a destroyed object equals null.
+        /// </summary>
+        public static bool operator ==(Object x, Object y)
+        {
+            bool xIsNull = x is null || x.destroyed, yIsNull = y is null || y.destroyed;
+            return xIsNull || yIsNull ? xIsNull && yIsNull : ReferenceEquals(x, y);
+        }
+
+        public static bool operator !=(Object x, Object y)
+        {
+            return !(x == y);
+        }
+
+        public override bool Equals(object other)
+        {
+            return ReferenceEquals(this, other);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
 
         public static GameObject Instantiate(GameObject original)
         {
@@ -38,7 +63,7 @@ namespace UnityEngine
 
     public class Component : Object
     {
-        internal bool awoken, started, destroyed;
+        internal bool awoken, started;
         internal long order;
 
         public GameObject gameObject { get; internal set; }
@@ -351,6 +376,7 @@ namespace UnityEngine
         {
             foreach (GameObject child in Tree(gameObject, true))
             {
+                child.destroyed = true;
                 foreach (Component component in child.Components)
                 {
                     component.destroyed = true;
