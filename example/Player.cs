@@ -199,7 +199,7 @@ namespace Example
             Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
             Input.mousePosition = screen;
             Input.SetMouseButton(true);
-            Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = screen } };
+            Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
             Engine.Frame(FrameTime);
             Input.SetMouseButton(false);
             Input.touches = new Touch[0];

@@ -27,7 +27,6 @@ namespace UnityEngine
     public struct Touch
     {
         public TouchPhase phase;
-        public Vector2 position;
     }
 
     /// <summary>
@@ -234,7 +233,7 @@ namespace UnityEngine
             hitInfo = new RaycastHit
             {
                 collider = Engine.All.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Collider>())
-                    .Where(c => c != null && !c.destroyed && Covers(c, ray.origin)).OrderBy(c => c.transform.position.z).FirstOrDefault(),
+                    .Where(c => c != null && Covers(c, ray.origin)).OrderBy(c => c.transform.position.z).FirstOrDefault(),
             };
             return hitInfo.collider != null;
         }
