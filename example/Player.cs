@@ -105,7 +105,7 @@ namespace Example
         public static string Show()
         {
             var screen = new StringBuilder();
-            var shown = Engine.All.Where(g => g.activeInHierarchy).ToList();
+            var shown = Engine.Active.ToList();
             screen.AppendLine("scene " + Engine.SceneName);
             foreach (Text text in shown.Select(g => g.GetComponent<Text>()).Where(t => t != null))
             {

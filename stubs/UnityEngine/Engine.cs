@@ -252,6 +252,14 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// The active game objects of the loaded scene, parents before their children.
+        /// </summary>
+        public static IEnumerable<GameObject> Active
+        {
+            get { return Roots.ToList().SelectMany(root => Tree(root, false)); }
+        }
+
+        /// <summary>
         /// Takes a game object out of the scene, to be kept as a prefab.
         /// </summary>
         public static GameObject Prefab(GameObject gameObject)
@@ -282,7 +290,7 @@ namespace UnityEngine
             FrameCount++;
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
-            List<Component> active = Roots.ToList().SelectMany(root => Tree(root, false)).SelectMany(g => g.Components).ToList();
+            List<Component> active = Active.SelectMany(g => g.Components).ToList();
             foreach (Component component in active.Where(c => !c.awoken))
             {
                 component.awoken = true;
@@ -293,7 +301,7 @@ namespace UnityEngine
                 component.started = true;
                 Send(component, "Start");
             }
-            foreach (Component component in active.Where(c => !c.destroyed && c.gameObject.activeInHierarchy))
+            foreach (Component component in active.Where(Alive))
             {
                 Send(component, "Update");
             }
@@ -367,7 +375,7 @@ namespace UnityEngine
             Destroys.Add(Tuple.Create(gameObject, Time.time + t));
         }
 
-        internal static bool Alive(Component component)
+        private static bool Alive(Component component)
         {
             return !component.destroyed && component.gameObject.activeInHierarchy;
         }

@@ -232,7 +232,7 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit
             {
-                collider = Engine.All.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Collider>())
+                collider = Engine.Active.Select(g => g.GetComponent<Collider>())
                     .Where(c => c != null && Covers(c, ray.origin)).OrderBy(c => c.transform.position.z).FirstOrDefault(),
             };
             return hitInfo.collider != null;
