@@ -154,7 +154,7 @@ public class LevelTests
         Assert.Contains("[sound] LevelWin", game.Run("tap 0 0"));
 
         Assert.Equal(2, Game.Level.CurrentLevel);
-        Assert.Contains("textRequiredPoints: 2000", game.Show());
+        Assert.Contains("textRequiredPoints: 3000", game.Show());
         Assert.Equal(80, Game.Level.Grid.SelectMany(column => column).Count(cell => cell != null));
         Assert.Equal("1", game.Text("textNumberOfGoldenKeys"));
         Assert.True(game.Shown("panelFirstGoldenKey"));
