@@ -16,6 +16,7 @@ namespace Assets.Scripts.Save
         public SaveData(int currentLevel, PlayModes playMode, int currentPoints, LevelController.BubbleTypeData[][] grid)
         {
             BuildData(currentLevel, playMode, currentPoints, grid);
+            RebuildDataFromRaw();
         }
 
         public SaveData(string data)
